@@ -158,8 +158,8 @@ namespace Objects3D
             FPos = new Coordinate(0, 0, 0);
             FRot = new Coordinate(0, 0, 0);
             FScale = new Coordinate(1, 1, 1);
-            // The handlers keep the points in sync when a Coordinate is changed directly through
-            // Pos, Rot or Scale rather than through the setters.
+            // The handlers keep the points in sync on every assignment of Pos, Rot or Scale, through
+            // the setters or on the Coordinates directly.
             FPos.OnAssigned += OnAssignedPos;
             FRot.OnAssigned += OnAssignedRot;
             FScale.OnAssigned += OnAssignedScale;
@@ -251,64 +251,18 @@ namespace Objects3D
         public Coordinate Pos
         {
             get { return FPos; }
-            set
-            {
-                Coordinate APoint;
-                // The points are moved first with both the old and the new FPos, and FPos is
-                // assigned last because the loop still needs its old value.
-                if (!FPos.Equals(value))
-                {
-                    foreach (Coordinate ForPoint in FPoints)
-                    {
-                        APoint = ForPoint;
-                        APoint.Translate(FPos, false);
-                        APoint.Translate(value, true);
-                    }
-                    FPos.Assign(value);
-                }
-            }
+            // OnAssignedPos moves the points, as it does for any assignment of FPos.
+            set { FPos.Assign(value); }
         }
         public Coordinate Rot
         {
             get { return FRot; }
-            set
-            {
-                Coordinate APoint;
-                if (!FRot.Equals(value))
-                {
-                    foreach (Coordinate ForPoint in FPoints)
-                    {
-                        APoint = ForPoint;
-                        APoint.Translate(FPos, false);
-                        APoint.Rotate(FRot, false);
-                        APoint.Rotate(value, true);
-                        APoint.Translate(FPos, true);
-                    }
-                    FRot.Assign(value);
-                }
-            }
+            set { FRot.Assign(value); }
         }
         public Coordinate Scale
         {
             get { return FScale; }
-            set
-            {
-                Coordinate APoint;
-                if (!FScale.Equals(value))
-                {
-                    foreach (Coordinate ForPoint in FPoints)
-                    {
-                        APoint = ForPoint;
-                        APoint.Translate(FPos, false);
-                        APoint.Rotate(FRot, false);
-                        APoint.Scale(FScale, FScaleMultiplier, false);
-                        APoint.Scale(value, FScaleMultiplier, true);
-                        APoint.Rotate(FRot, true);
-                        APoint.Translate(FPos, true);
-                    }
-                    FScale.Assign(value);
-                }
-            }
+            set { FScale.Assign(value); }
         }
         public Coordinate[,] Matrix
         {
