@@ -48,13 +48,11 @@ namespace Objects3D
         {
             // When the position changes, each point is moved back by the old offset and then moved
             // by the new one, so the shape of the cube is kept.
-            Coordinate APoint;
             if (!FPos.Equals(AOldX, AOldY, AOldZ))
-                foreach (Coordinate ForPoint in FPoints)
+                foreach (Coordinate Point in FPoints)
                 {
-                    APoint = ForPoint;
-                    APoint.Translate(AOldX, AOldY, AOldZ, false);
-                    APoint.Translate(FPos, true);
+                    Point.Translate(AOldX, AOldY, AOldZ, false);
+                    Point.Translate(FPos, true);
                 }
         }
         /// <summary>
@@ -67,18 +65,16 @@ namespace Objects3D
         /// <param name="AOldZ">Old Z value.</param>
         protected void OnAssignedRot(Coordinate ACoordinate, float AOldX, float AOldY, float AOldZ)
         {
-            Coordinate APoint;
             if (!FRot.Equals(AOldX, AOldY, AOldZ))
-                foreach (Coordinate ForPoint in FPoints)
+                foreach (Coordinate Point in FPoints)
                 {
-                    APoint = ForPoint;
                     // The change is undone in reverse order: the translation is removed, the old
                     // rotation is undone, the new rotation is applied and the translation is
                     // restored, so rotation happens about the cube centre.
-                    APoint.Translate(FPos, false);
-                    APoint.Rotate(AOldX, AOldY, AOldZ, false);
-                    APoint.Rotate(FRot, true);
-                    APoint.Translate(FPos, true);
+                    Point.Translate(FPos, false);
+                    Point.Rotate(AOldX, AOldY, AOldZ, false);
+                    Point.Rotate(FRot, true);
+                    Point.Translate(FPos, true);
                 }
         }
         /// <summary>
@@ -91,19 +87,17 @@ namespace Objects3D
         /// <param name="AOldZ">Old Z value.</param>
         protected void OnAssignedScale(Coordinate ACoordinate, float AOldX, float AOldY, float AOldZ)
         {
-            Coordinate APoint;
             if (!FScale.Equals(AOldX, AOldY, AOldZ))
-                foreach (Coordinate ForPoint in FPoints)
+                foreach (Coordinate Point in FPoints)
                 {
-                    APoint = ForPoint;
-                    APoint.Translate(FPos, false);
-                    APoint.Rotate(FRot, false);
+                    Point.Translate(FPos, false);
+                    Point.Rotate(FRot, false);
                     // Scaling must happen in the cube's local frame, so the translation and the
                     // rotation are removed first and reapplied afterwards, in reverse order.
-                    APoint.Scale(AOldX, AOldY, AOldZ, FScaleMultiplier, false);
-                    APoint.Scale(FScale, FScaleMultiplier, true);
-                    APoint.Rotate(FRot, true);
-                    APoint.Translate(FPos, true);
+                    Point.Scale(AOldX, AOldY, AOldZ, FScaleMultiplier, false);
+                    Point.Scale(FScale, FScaleMultiplier, true);
+                    Point.Rotate(FRot, true);
+                    Point.Translate(FPos, true);
                 }
         }
         public Cube()
@@ -229,20 +223,18 @@ namespace Objects3D
             get { return FScaleMultiplier; }
             set
             {
-                Coordinate APoint;
                 if (value != FScaleMultiplier)
                 {
-                    foreach (Coordinate ForPoint in FPoints)
+                    foreach (Coordinate Point in FPoints)
                     {
-                        APoint = ForPoint;
-                        APoint.Translate(FPos, false);
-                        APoint.Rotate(FRot, false);
+                        Point.Translate(FPos, false);
+                        Point.Rotate(FRot, false);
                         // The old multiplier is undone before the new one is applied; the field is
                         // updated only afterwards, because the undo step reads it.
-                        APoint.Scale(FScale, FScaleMultiplier, false);
-                        APoint.Scale(FScale, value, true);
-                        APoint.Rotate(FRot, true);
-                        APoint.Translate(FPos, true);
+                        Point.Scale(FScale, FScaleMultiplier, false);
+                        Point.Scale(FScale, value, true);
+                        Point.Rotate(FRot, true);
+                        Point.Translate(FPos, true);
                     }
                     FScaleMultiplier = value;
                 }
@@ -352,11 +344,11 @@ namespace Objects3D
             {
                 // Mode 7 is GL_QUADS, so each group of four vertices in FMatrix forms one face.
                 AGR.glBegin(7);
-                for (int b = 0; b < FMatrix.GetLength(0); b++)
+                for (int Face = 0; Face < FMatrix.GetLength(0); Face++)
                 {
-                    for (int g = 0; g < FMatrix.GetLength(1); g++)
+                    for (int Corner = 0; Corner < FMatrix.GetLength(1); Corner++)
                     {
-                        AGR.glVertex3f(FMatrix[b, g].X, FMatrix[b, g].Y, FMatrix[b, g].Z);
+                        AGR.glVertex3f(FMatrix[Face, Corner].X, FMatrix[Face, Corner].Y, FMatrix[Face, Corner].Z);
                     }
                 }
                 AGR.glEnd();
