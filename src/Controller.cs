@@ -26,8 +26,7 @@ public Controller()
 /// <summary>The byte size property holds the controller object size in bytes</summary>
 public static int ByteSize
 {
-	// One id byte, the rotation coordinate and seven key state bytes, which makes 20 bytes; the
-	// eighth counted byte is never written and stays zero.
+	// One id byte, the rotation coordinate and seven key state bytes, which makes 20 bytes.
 	get { return Coordinate.ByteSize+8; }
 }
 
@@ -38,7 +37,7 @@ public bool GetKeyState(ControllerKey AControllerKey)
 {
 	// A value outside the enum range throws IndexOutOfRangeException here, unlike SetKeyState,
 	// which ignores it.
-	return (FStates[(byte)AControllerKey]!=(byte)0);
+	return (FStates[(byte)AControllerKey]!=0);
 }
 
 /// <summary>The set key state procedure sets a specific key state</summary>
@@ -78,10 +77,10 @@ public Coordinate Rotation
 public byte[] GetBytes()
 {
 	byte[] res = new byte[ByteSize];
-	byte[] iid = new byte[]{FID};
+	byte[] id = new byte[]{FID};
 	byte[] rot = FRotation.GetBytes();
 
-	iid.CopyTo(res,0);
+	id.CopyTo(res,0);
 	rot.CopyTo(res,1);
 	// The seven key state bytes follow the id byte and the 12 rotation bytes, at offsets 13 to 19,
 	// one byte per key in enum order.
