@@ -19,9 +19,9 @@ namespace Objects3D
             // one Int32 and nothing more.
             Byte[] Result = new Byte[7];
             Byte[] NetStampBytes = BitConverter.GetBytes(ATimeStamp);
-            Result[0] = (Byte)69; // E
-            Result[1] = (Byte)78; // N
-            Result[2] = (Byte)68; // D
+            Result[0] = 69; // E
+            Result[1] = 78; // N
+            Result[2] = 68; // D
             NetStampBytes.CopyTo(Result, 3);
             return Result;
         }
@@ -35,9 +35,9 @@ namespace Objects3D
             // bytes.
             Byte[] Result = new Byte[8];
             Byte[] NetStampBytes = BitConverter.GetBytes(ATimeStamp);
-            Result[0] = (Byte)70; // F
-            Result[1] = (Byte)73; // I
-            Result[2] = (Byte)78; // N
+            Result[0] = 70; // F
+            Result[1] = 73; // I
+            Result[2] = 78; // N
             NetStampBytes.CopyTo(Result, 3);
             Result[7] = AID;
             return Result;
@@ -107,9 +107,9 @@ namespace Objects3D
             Byte[] Result = new Byte[12];
             Byte[] RandomBytes = BitConverter.GetBytes(ARandom);
             Byte[] NetStampBytes = BitConverter.GetBytes(ATimeStamp);
-            Result[0] = (Byte)65; // A
-            Result[1] = (Byte)67; // C
-            Result[2] = (Byte)75; // K
+            Result[0] = 65; // A
+            Result[1] = 67; // C
+            Result[2] = 75; // K
             NetStampBytes.CopyTo(Result, 3);
             // The random value sits after the timestamp, at the same offset 7 as in the Enter
             // message, so the two messages can be matched field by field.
@@ -125,9 +125,9 @@ namespace Objects3D
         {
             Byte[] Result = new Byte[7];
             Byte[] NetStampBytes = BitConverter.GetBytes(ATimeStamp);
-            Result[0] = (Byte)78; // N
-            Result[1] = (Byte)69; // E
-            Result[2] = (Byte)87; // W
+            Result[0] = 78; // N
+            Result[1] = 69; // E
+            Result[2] = 87; // W
             NetStampBytes.CopyTo(Result, 3);
             return Result;
         }
@@ -145,9 +145,9 @@ namespace Objects3D
             Byte[] NetStampBytes = BitConverter.GetBytes(ATimeStamp);
             // These bytes spell "NTR" to match NtrHeader, and not "NEW", which would collide with
             // GetNew.
-            Result[0] = (Byte)78; // N
-            Result[1] = (Byte)84; // T
-            Result[2] = (Byte)82; // R
+            Result[0] = 78; // N
+            Result[1] = 84; // T
+            Result[2] = 82; // R
             NetStampBytes.CopyTo(Result, 3);
             RandomBytes.CopyTo(Result, 7);
             return Result;
@@ -412,17 +412,17 @@ namespace Objects3D
                         ATimeStamp = BitConverter.ToInt32(AData, 3);
                         // The count byte at offset 7 gives 0..255 records; 0 is accepted and
                         // yields an empty array.
-                        int ALength = AData[7];
+                        int Count = AData[7];
                         // Example: with a count of 3 the packet must hold at least 3 *
                         // Cube.ByteSize + 8 bytes before any record is parsed.
-                        if (AData.Length >= Cube.ByteSize * ALength + 4 + 4)
+                        if (AData.Length >= Cube.ByteSize * Count + 4 + 4)
                         {
                             // The existing array is reused when it already has the right length,
                             // so its Cube objects are overwritten in place rather than replaced.
-                            if (ACubes == null || ACubes.Length != ALength)
+                            if (ACubes == null || ACubes.Length != Count)
                             {
-                                ACubes = new Cube[ALength];
-                                for (int i = 0; i < ALength; i++)
+                                ACubes = new Cube[Count];
+                                for (int i = 0; i < Count; i++)
                                 {
                                     ACubes[i] = new Cube();
                                 }
@@ -455,15 +455,15 @@ namespace Objects3D
                     if (AData.Length >= 8)
                     {
                         ATimeStamp = BitConverter.ToInt32(AData, 3);
-                        int ALength = AData[7];
-                        if (AData.Length >= Player.ByteSize * ALength + 4 + 4)
+                        int Count = AData[7];
+                        if (AData.Length >= Player.ByteSize * Count + 4 + 4)
                         {
                             // As with cubes, a Player array of matching length is reused, and its
                             // objects keep their non-network fields such as Gravity and LastCube.
-                            if (APlayers == null || APlayers.Length != ALength)
+                            if (APlayers == null || APlayers.Length != Count)
                             {
-                                APlayers = new Player[ALength];
-                                for (int i = 0; i < ALength; i++)
+                                APlayers = new Player[Count];
+                                for (int i = 0; i < Count; i++)
                                 {
                                     APlayers[i] = new Player();
                                 }
@@ -496,15 +496,15 @@ namespace Objects3D
                     if (AData.Length >= 8)
                     {
                         ATimeStamp = BitConverter.ToInt32(AData, 3);
-                        int ALength = AData[7];
-                        if (AData.Length >= ServerCube.ByteSize * ALength + 4 + 4)
+                        int Count = AData[7];
+                        if (AData.Length >= ServerCube.ByteSize * Count + 4 + 4)
                         {
                             // A ServerCube array is reallocated only when the count differs;
                             // otherwise each element is updated in place.
-                            if (AServerCubes == null || AServerCubes.Length != ALength)
+                            if (AServerCubes == null || AServerCubes.Length != Count)
                             {
-                                AServerCubes = new ServerCube[ALength];
-                                for (int i = 0; i < ALength; i++)
+                                AServerCubes = new ServerCube[Count];
+                                for (int i = 0; i < Count; i++)
                                 {
                                     AServerCubes[i] = new ServerCube();
                                 }
