@@ -9,10 +9,10 @@ public class Coordinate
 /// <summary>OnChangedHandler type to handle coordinate change</summary>
 public delegate void OnChangedHandler(Coordinate ACoordinate, float AOldX, float AOldY, float AOldZ);
 
-/// <summary>OnChanged event can be used to invoke functions if the the class has changed</summary>
+/// <summary>FOnAssigned event can be used to invoke functions if the the class has changed</summary>
 protected event OnChangedHandler FOnAssigned = null;
 
-/// <summary>RaiseOnChanged function invokes the OnChanged event</summary>
+/// <summary>RaiseOnAssigned function invokes the OnAssigned event</summary>
 protected virtual void RaiseOnAssigned(float AOldX, float AOldY, float AOldZ)
 {
 	// Handlers receive the coordinate already holding the new values, with the previous ones
@@ -52,7 +52,7 @@ public static int ByteSize
 	get { return 12; }
 }
 
-/// <summary>OnChanged can be used to set a event function, that should become called if the coordinate changed . To reduce object overhead the event function should be defined in the parent class</summary>
+/// <summary>OnAssigned can be used to set a event function, that should become called if the coordinate changed . To reduce object overhead the event function should be defined in the parent class</summary>
 public OnChangedHandler OnAssigned
 {
 	get { return FOnAssigned; }
